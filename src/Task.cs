@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 
 namespace MyTodoApp
@@ -15,6 +16,27 @@ namespace MyTodoApp
             // Every task is stored in the same fixed file name.
             this.theList = "TodoList.txt";
         }
+
+        // The window app's task; XmlSerializer needs the parameterless constructor to read
+        // taskList.xml back.
+        public Task()
+        {
+        }
+
+        public Task(string contents, DateTime date, string memo)
+        {
+            this.Contents = contents;
+            this.Date = date;
+            this.Memo = memo;
+        }
+
+        public DateTime Date { get; set; }
+
+        public string Contents { get { return theTask; } set { theTask = value; } }
+
+        public string Memo { get; set; }
+
+        public bool IsCompleted { get { return isDone; } set { isDone = value; } }
 
 
 
