@@ -41,6 +41,12 @@ namespace MyTodoApp
             }
             else if (args[0] == "-c")
             {
+                if (args.Length == 1)
+                {
+                    Console.WriteLine("Unable to complete: no index or name provided");
+                    return;
+                }
+
                 // The file is read once here, so the bound check below uses the count from before
                 // any change in this loop.
                 List<string> list = FileToList("TodoList.txt");
@@ -59,10 +65,6 @@ namespace MyTodoApp
                     {
                         Console.WriteLine("Unable to complete: index is out of bound");
                     }
-                    else if (args.Length == 1)
-                    {
-                        Console.WriteLine("Unable to complete: no index or name provided");
-                    }
                     else
                     {
                         CompleteTask(index);
@@ -77,6 +79,12 @@ namespace MyTodoApp
             }
             else if (args[0] == "-r")
             {
+                if (args.Length == 1)
+                {
+                    Console.WriteLine("Unable to remove: no index or name provided");
+                    return;
+                }
+
                 List<string> list = FileToList("TodoList.txt");
                 int length = args.Length - 1;
 
@@ -93,10 +101,6 @@ namespace MyTodoApp
                     else if (index < 1 || index > list.Count)
                     {
                         Console.WriteLine("Unable to remove: index is out of bound");
-                    }
-                    else if (args.Length == 1)
-                    {
-                        Console.WriteLine("Unable to remove: no index or name provided");
                     }
                     else
                     {
