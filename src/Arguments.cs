@@ -105,6 +105,7 @@ namespace MyTodoApp
                     else
                     {
                         RemoveTask(index);
+                        list.RemoveAt(index - 1);
                         continue;
                     }
 
@@ -150,7 +151,7 @@ namespace MyTodoApp
 
         public void ListAll()
         {
-            string[] lines = File.ReadAllLines("TodoList.txt");
+            string[] lines = File.Exists("TodoList.txt") ? File.ReadAllLines("TodoList.txt") : new string[0];
 
             if (lines.Length == 0)
             {
@@ -192,7 +193,7 @@ namespace MyTodoApp
 
         public List<string> FileToList(string path)
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] lines = File.Exists(path) ? File.ReadAllLines(path) : new string[0];
             List<string> list = lines.ToList();
 
             return list;

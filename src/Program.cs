@@ -13,7 +13,7 @@ namespace MyTodoApp
                 // and run as a new command.
                 toDoList.DoSomething(args);
                 string input = Console.ReadLine();
-                string[] newArgs = input.Split(' ');
+                string[] newArgs = (input ?? "-exit").Split(' ');
                 args = newArgs;
             } while (args[0] != "-exit");
         }

@@ -53,6 +53,7 @@ public class ConsoleTests : IDisposable
     [Fact]
     public void ListNumbersTasksFromOne()
     {
+        Assert.Equal("No todos for today:)\n", Run("-l"));
         Assert.Equal("No todos for today:)\n", Run("-l", ""));
         Assert.Equal("1. [ ] buy milk \n2. [ ] walk dog \n", Run("-l", "[ ] buy milk \n[ ] walk dog \n"));
     }
@@ -69,6 +70,8 @@ public class ConsoleTests : IDisposable
     {
         Run("-r 1 3", "[ ] buy milk \n[ ] walk dog \n[ ] cook \n");
         Assert.Equal("[ ] walk dog \n", File.ReadAllText("TodoList.txt"));
+        Assert.Equal("Unable to remove: index is out of bound\n", Run("-r 2 2", "[ ] buy milk \n[ ] walk dog \n"));
+        Assert.Equal("[ ] buy milk \n", File.ReadAllText("TodoList.txt"));
     }
 
     [Fact]
