@@ -25,14 +25,16 @@ namespace MyTodoApp
     {
 
         /// <summary>
-        /// Probes write access by creating and removing a "dummy" folder in the current directory;
-        /// the path argument is not used, so the probe always targets the working folder.
+        /// Probes write access by creating and removing a "dummy" folder of a fresh name in the
+        /// current directory, so no folder already there is taken for it and deleted; the path
+        /// argument is not used, so the probe always targets the working folder.
         /// </summary>
         private bool AccessCheck(string path)
         {
+            string dummy = "dummy" + Guid.NewGuid().ToString("N");
             try
             {
-                Directory.CreateDirectory("dummy");
+                Directory.CreateDirectory(dummy);
             }
             catch
             {
@@ -41,9 +43,9 @@ namespace MyTodoApp
             }
 
             // 作成できた場合はフォルダを削除し、アクセスエラーではないと返す
-            if (Directory.Exists("dummy"))
+            if (Directory.Exists(dummy))
             {
-                Directory.Delete("dummy", true);
+                Directory.Delete(dummy, true);
             }
             return true;
         }
@@ -269,13 +271,13 @@ namespace MyTodoApp
                             {
                                 CultureInfo current = CultureInfo.CurrentCulture;
                                 System.Globalization.Calendar calendar = current.Calendar;
-                                // Only the week number is compared, not the year, so week 10 of
-                                // any year matches this week; weeks start on Sunday and week 1 is
+                                // Week numbers come back every year, so the date must also lie
+                                // within six days of today; weeks start on Sunday and week 1 is
                                 // the first with at least four days in the new year.
                                 int currentWeek = calendar.GetWeekOfYear(System.DateTime.Today, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Sunday);
                                 int dateWeek = calendar.GetWeekOfYear(task.Date, CalendarWeekRule.FirstFourDayWeek, DayOfWeek.Sunday);
 
-                                if (currentWeek != dateWeek)
+                                if (currentWeek != dateWeek || Math.Abs((task.Date.Date - System.DateTime.Today).Days) > 6)
                                 {
                                     tmpList.Remove(task);
                                 }
@@ -331,16 +333,16 @@ namespace MyTodoApp
 
         /// <summary>
         /// Runs after the two-way binding has set IsCompleted, so the refresh already sees the new
-        /// state; the message names the selected row, which need not be the row clicked.
+        /// state; the message names the task of the row clicked.
         /// </summary>
         private void CheckBox_Click(object sender, RoutedEventArgs e)
         {
             var checkBox = sender as CheckBox;
             if (checkBox != null)
             {
-                if (dataGrid.SelectedItem == null) return;
+                if (checkBox.DataContext == null) return;
 
-                var selectedTask = dataGrid.SelectedItem as Task;
+                var selectedTask = checkBox.DataContext as Task;
                 if (selectedTask != null)
                 {
                     if ((bool)checkBox.IsChecked)
