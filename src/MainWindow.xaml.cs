@@ -195,10 +195,10 @@ namespace MyTodoApp
                 TaskWindow taskWindow = new TaskWindow(false, selectedTask);
                 // Edits the selected Task in place; since the grid items are the same objects,
                 // only a refresh is needed.
-                taskWindow.OnCompleteEvent += delegate (System.DateTime dateTime, string contetns, string memo)
+                taskWindow.OnCompleteEvent += delegate (System.DateTime dateTime, string contents, string memo)
                 {
                     selectedTask.Date = dateTime;
-                    selectedTask.Contents = contetns;
+                    selectedTask.Contents = contents;
                     selectedTask.Memo = memo;
 
                     StatusText.Text = "タスク:「" + selectedTask.Contents + "」を編集しました。";
@@ -323,9 +323,9 @@ namespace MyTodoApp
         private void AddTaskButtonClick(object sender, RoutedEventArgs e)
         {
             TaskWindow taskWindow = new TaskWindow(true, null);
-            taskWindow.OnCompleteEvent += delegate (System.DateTime dateTime, string contetns, string memo) {
-                taskList_.Add(new Task(contetns, dateTime, memo));
-                StatusText.Text = "タスク:「" + contetns + "」を作成しました。";
+            taskWindow.OnCompleteEvent += delegate (System.DateTime dateTime, string contents, string memo) {
+                taskList_.Add(new Task(contents, dateTime, memo));
+                StatusText.Text = "タスク:「" + contents + "」を作成しました。";
                 Update();
             };
             taskWindow.ShowDialog();

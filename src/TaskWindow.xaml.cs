@@ -10,7 +10,7 @@ namespace MyTodoApp
     /// <summary>
     /// Raised once when the dialog is confirmed, carrying the date, task text and memo as entered.
     /// </summary>
-    public delegate void OnCompleteEvent(System.DateTime date, string contetns, string memo);
+    public delegate void OnCompleteEvent(System.DateTime date, string contents, string memo);
 
     public partial class TaskWindow : MetroWindow, INotifyPropertyChanged
     {
