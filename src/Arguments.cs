@@ -13,7 +13,7 @@ namespace MyTodoApp
         {
         }
 
-        public void DoSomething(string[] args)
+        public void RunCommand(string[] args)
         {
             if (args.Length == 0)
             {

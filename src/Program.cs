@@ -11,7 +11,7 @@ namespace MyTodoApp
             {
                 // The startup arguments run first, then each typed line is split on single spaces
                 // and run as a new command.
-                toDoList.DoSomething(args);
+                toDoList.RunCommand(args);
                 string input = Console.ReadLine();
                 string[] newArgs = (input ?? "-exit").Split(' ');
                 args = newArgs;

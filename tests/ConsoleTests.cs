@@ -33,7 +33,7 @@ public class ConsoleTests : IDisposable
             File.WriteAllText("TodoList.txt", todoList);
         }
         output.GetStringBuilder().Clear();
-        new Arguments().DoSomething(line.Length == 0 ? new string[0] : line.Split(' '));
+        new Arguments().RunCommand(line.Length == 0 ? new string[0] : line.Split(' '));
         return output.ToString();
     }
 
