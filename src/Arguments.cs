@@ -35,8 +35,7 @@ namespace MyTodoApp
                     // one space at the end.
                     sb.Append(args[i] + " ");
                 }
-                string task = sb.ToString();
-                AddTask(task);
+                AddTask(sb.ToString());
 
             }
             else if (args[0] == "-c")
@@ -86,11 +85,10 @@ namespace MyTodoApp
                 }
 
                 List<string> list = FileToList("TodoList.txt");
-                int length = args.Length - 1;
 
                 // Removing from the end first matters: "-r 1 3" deletes line 3, then line 1; going
                 // forward would shift line 3 to 2 first.
-                for (int i = length; i > 0; i--)
+                for (int i = args.Length - 1; i > 0; i--)
                 {
 
                     bool isParsed = int.TryParse(args[i], out var index);
@@ -194,9 +192,7 @@ namespace MyTodoApp
         public List<string> FileToList(string path)
         {
             string[] lines = File.Exists(path) ? File.ReadAllLines(path) : new string[0];
-            List<string> list = lines.ToList();
-
-            return list;
+            return lines.ToList();
         }
 
         public void ListToFile(List<string> listOfLines)

@@ -13,8 +13,7 @@ namespace MyTodoApp
                 // and run as a new command.
                 toDoList.RunCommand(args);
                 string input = Console.ReadLine();
-                string[] newArgs = (input ?? "-exit").Split(' ');
-                args = newArgs;
+                args = (input ?? "-exit").Split(' ');
             } while (args[0] != "-exit");
         }
 

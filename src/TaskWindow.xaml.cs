@@ -86,8 +86,7 @@ namespace MyTodoApp
                 // reaching the handler.
                 if (TaskDate.SelectedDate != null)
                 {
-                    System.DateTime dateTime = TaskDate.SelectedDate.Value;
-                    OnCompleteEvent_(dateTime, TaskContents.Text, TaskMemo.Text);
+                    OnCompleteEvent_(TaskDate.SelectedDate.Value, TaskContents.Text, TaskMemo.Text);
                 }
             }
         }
