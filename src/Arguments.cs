@@ -149,15 +149,15 @@ namespace MyTodoApp
 
         public void ListAll()
         {
-            string[] lines = File.Exists("TodoList.txt") ? File.ReadAllLines("TodoList.txt") : new string[0];
+            List<string> lines = FileToList("TodoList.txt");
 
-            if (lines.Length == 0)
+            if (lines.Count == 0)
             {
                 Console.WriteLine("No todos for today:)");
             }
             else
             {
-                for (int i = 0; i < lines.Length; i++)
+                for (int i = 0; i < lines.Count; i++)
                 {
                     // Numbers shown are 1-based and match the indexes accepted by -c and -r.
                     Console.WriteLine((i + 1) + ". " + lines[i]);
